@@ -1,0 +1,66 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Passes pointer and drag events on to UnityEvents set in the inspector, so the interface can
+/// react without code.
+/// </summary>
+public class GUIEvent : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler ,IPointerEnterHandler , IPointerExitHandler ,IPointerDownHandler , IPointerUpHandler
+{
+	public UnityEvent eventBeginDrag;
+	public UnityEvent eventDrag;
+	public UnityEvent eventEndDrag;
+	public UnityEvent eventPointerEnter;
+	public UnityEvent eventPointerExit;
+	public UnityEvent eventPointerDown;
+	public UnityEvent eventPointerUp;
+	
+	/// <summary>
+	/// Drag, enter and exit events are forwarded for every pointer, unlike down and up.
+	/// </summary>
+	public void OnBeginDrag(PointerEventData ped)
+	{
+		eventBeginDrag.Invoke();
+	}
+	
+	public void OnDrag(PointerEventData ped)
+	{
+		eventDrag.Invoke();
+	}
+	
+	public void OnEndDrag(PointerEventData ped)
+	{
+		eventEndDrag.Invoke();
+	}
+	
+	public void OnPointerEnter(PointerEventData ped)
+	{
+		eventPointerEnter.Invoke();
+	}
+	
+	public void OnPointerExit(PointerEventData ped)
+	{
+		eventPointerExit.Invoke();
+	}
+	
+	public void OnPointerDown(PointerEventData ped)
+	{
+		// Only pointer 0 triggers down/up: the first touch or the left mouse button. Other touches
+		// and buttons are ignored.
+		if(ped.pointerId != 0){return;};
+		
+		eventPointerDown.Invoke();
+	}
+	
+	public void OnPointerUp(PointerEventData ped)
+	{
+		if(ped.pointerId != 0){return;};
+		
+		eventPointerUp.Invoke();
+	}
+	
+
+
+
+}
