@@ -1,5 +1,10 @@
 using UnityEngine;
 
+public enum BulletType {
+	PLAYERBULLET,
+	ENEMYBULLET
+}
+
 public class AttackInfo
 {
 	public int DamagePoint;

@@ -961,11 +961,11 @@ public class GamesController : MonoBehaviour {
 		// paused game.
 		Time.timeScale = 1.0f;
 		am.gamestate = AppManager.GameState.Select;
-		Application.LoadLevel("Select");
+		Application.LoadLevel("Title");
 	}
 
 	public void OnClickRetry()
 	{
-		Application.LoadLevel("Game");
+		Application.LoadLevel("GameScene");
 	}
 }

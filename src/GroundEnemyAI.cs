@@ -1,6 +1,19 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+public enum EnemyType {
+	NORMAL,
+	CYCLOP,
+	MINIGOLEM,
+	BOSS
+}
+
+public enum EnemyLevel {
+	LOW,
+	MIDDLE,
+	HIGH
+}
+
 // AI
 public class GroundEnemyAI : MonoBehaviour{
 
@@ -353,7 +366,7 @@ public class GroundEnemyAI : MonoBehaviour{
 	private void OnTriggerEnter(Collider collider){
 		// During the game-over console, only contact with the player matters, and it removes the
 		// enemy without dealing damage.
-		if (AppManager.GamePhase == GamePhase.GameOverConsole) {
+		if (AppManager.GamePhase == GameScenePhase.GAMEOVER) {
 			// ゲームオーバーコンソール時
 			if (collider.gameObject.name.Equals("Player")) {
 				Remove();

@@ -1,5 +1,12 @@
 using UnityEngine;
 
+public enum ItemType {
+	LIFERECOVERY,
+	POWERGAGEUP,
+	SCOREUP,
+	ATKUP
+}
+
 /// <summary>
 /// Enemy that crosses the screen horizontally and drops a power-up when it dies.
 /// </summary>

@@ -1,6 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 
+public delegate void DelegateTimeEvent();
+
 /// <summary>
 /// Runs delayed callbacks. Each one fires on the first FixedUpdate after its wait has passed,
 /// measured in scaled Time.time.
