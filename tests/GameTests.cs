@@ -63,3 +63,102 @@ public class GameTests
 		Assert.Equal("BGM_Normal", Play.Bgm());
 	}
 }
+
+public class BossPhaseTests
+{
+	[Fact]
+	public void ClearingTheLastLevelsBossWaveIsAGameClearIntoTheNextRound()
+	{
+		Play.Start("GameScene", played: true);
+		Play.Player.HP = 100000;
+		AppManager.GameLevel = 9;
+		EngineHost.Run(15.1f);
+		Play.ClearField();
+		Assert.Equal("BGM_Boss", Play.Bgm());
+		EngineHost.Run(2.1f);
+		Assert.Equal(1, Play.Count("Boss"));
+		Assert.Equal(15, Play.Count("Enemy"));
+
+		Play.ClearField();
+		Assert.Equal(GameScenePhase.GAMECLEAR, AppManager.GamePhase);
+		Assert.Equal("1", Play.Get<Text>("ClearCountNumText").text);
+		Assert.NotNull(GameObject.Find("PlayerRecoveryButton"));
+		Assert.Equal(0, AppManager.GameLevel);
+		Assert.Equal(1, AppManager.GameRound);
+
+		Play.Player.HP = 50;
+		Play.Controller.SendMessage("RewardRecoveryButton");
+		Assert.Equal(200, Play.Player.HP);
+		Play.Controller.SendMessage("GameClear2Game");
+		EngineHost.Frame();
+		Assert.Equal(GameScenePhase.GAME, AppManager.GamePhase);
+		Assert.Equal("2 - 1", Play.Get<Text>("LvNumText").text);
+		Assert.Null(GameObject.Find("GameClearPanel"));
+	}
+
+	[Fact]
+	public void GameClearHidesTheRecoveryButtonWithoutARewardedAd()
+	{
+		Play.Start("GameScene", played: true);
+		AppManager.Instance.ads.RewardedReady = false;
+		Play.Controller.SendMessage("GameClear");
+		Assert.NotNull(GameObject.Find("GameClearPanel"));
+		Assert.Null(GameObject.Find("PlayerRecoveryButton"));
+	}
+
+	[Fact]
+	public void ABossFightWithoutDamageBringsTheRareEnemyAndTheItemCarrierComesAtItsLevel()
+	{
+		Play.Start("GameScene", played: true);
+		AppManager.GameLevel = 5;
+		typeof(GamesController).GetField("ItemCarryEnemyEncountLevel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+			.SetValue(Play.Games, 5);
+		Play.BossWave();
+		Assert.True(Play.Count("Enemy") > 0);
+		Play.ClearField();
+		Assert.Equal(6, AppManager.GameLevel);
+		Assert.Equal(1, Play.Count("ItemCarryEnemy"));
+		EngineHost.Frame();
+		GameObject rare = GameObject.Find("RareEnemy(Clone)");
+		Assert.NotNull(rare);
+		Assert.Equal(10000, rare.GetComponent<CharacterStatus>().ScorePoint);
+	}
+
+	[Fact]
+	public void StageContinueRestartsTheNormalPhaseOrRepeatsTheBossWave()
+	{
+		// During the normal phase: a fresh 15 s from the continue.
+		Play.Start("GameScene", played: true);
+		Play.Player.HP = 100000;
+		EngineHost.Run(10);
+		Play.Controller.SendMessage("StageContinue");
+		EngineHost.Run(10);
+		Play.ClearField();
+		Assert.Null(GameObject.Find("CautionPanel"));
+		EngineHost.Run(5.2f);
+		Play.ClearField();
+		Assert.NotNull(GameObject.Find("CautionPanel"));
+
+		// After the boss wave came: the wave comes again after a new warning.
+		EngineHost.Run(2.1f);
+		Assert.Equal(4, Play.Count("Enemy"));
+		Play.Controller.SendMessage("StageContinue");
+		EngineHost.Run(2 * EngineHost.FrameTime);
+		Assert.Equal(0, Play.Count("Enemy"));
+		Assert.NotNull(GameObject.Find("CautionPanel"));
+		EngineHost.Run(2.1f);
+		Assert.Equal(4, Play.Count("Enemy"));
+		Assert.Equal(0, AppManager.GameLevel);
+
+		// Waiting for an empty field before the warning: a fresh normal phase.
+		Play.Start("GameScene", played: true);
+		Play.Player.HP = 100000;
+		EngineHost.Run(15.1f);
+		Assert.True(Play.Count("Enemy") > 0);
+		Play.Controller.SendMessage("StageContinue");
+		Play.ClearField();
+		Assert.Null(GameObject.Find("CautionPanel"));
+		EngineHost.Run(5);
+		Assert.True(Play.Count("Enemy") > 0);
+	}
+}

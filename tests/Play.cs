@@ -55,9 +55,17 @@ public static class Play
 		target.SendMessage("Damage", new AttackInfo(damage, Vector3.zero));
 	}
 
+	/// <summary>Plays out the 15 s normal phase, empties the field and waits for the boss wave.</summary>
+	public static void BossWave()
+	{
+		EngineHost.Run(15.1f);
+		ClearField();
+		EngineHost.Run(2.1f);
+	}
+
 	public static void ClearField()
 	{
-		foreach (GameObject go in GameObject.FindGameObjectsWithTag("Enemy").Concat(GameObject.FindGameObjectsWithTag("Boss")))
+		foreach (GameObject go in new[] { "Enemy", "Boss", "ItemCarryEnemy" }.SelectMany(GameObject.FindGameObjectsWithTag))
 			Object.Destroy(go);
 		EngineHost.Frame();
 		EngineHost.Frame();
