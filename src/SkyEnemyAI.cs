@@ -120,7 +120,6 @@ public class SkyEnemyAI : MonoBehaviour {
 			atkInfo.DamagePosition = collider.gameObject.transform.position;
 
 			CharacterStatus targetStatus = collider.gameObject.GetComponent<CharacterStatus>();
-			status.HP -= targetStatus.AtkPower;
 
 			collider.gameObject.SendMessage("Damage", atkInfo);
 			
