@@ -47,12 +47,10 @@ namespace UnityEngine
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
 			if (go != null) go.transform.root.gameObject.keep = true;
 		}
-		public static Object FindObjectOfType(Type type)
+		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
+		public static Object[] FindObjectsOfType(Type type)
 		{
-			foreach (GameObject go in EngineHost.Live())
-				foreach (Component c in go.components)
-					if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-			return null;
+			return EngineHost.Live().SelectMany(go => go.components).Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();
 		}
 	}
 

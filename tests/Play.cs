@@ -12,7 +12,7 @@ public static class Play
 {
 	public static void Start(string scene, bool freshPrefs = true, string culture = "en-US", bool played = false)
 	{
-		CultureInfo.CurrentUICulture = new CultureInfo(culture);
+		CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo(culture);
 		if (freshPrefs) PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName());
 		if (played) PlayerPrefs.SetInt("PlayCount", 1);
 		EngineHost.Reset();
