@@ -150,8 +150,8 @@ namespace UnityEngine
 			if (c is MonoBehaviour) Call(c, "Awake");
 		}
 
-		// Serialized fields of a new script are never null: events, serializable classes and
-		// arrays get an empty value, as the engine's inspector data gives them.
+		// Serialized fields of a new script are never null: events and arrays get an empty
+		// value, as the engine's inspector data gives them.
 		internal static void Serialize(Component c)
 		{
 			if (!(c is MonoBehaviour)) return;
@@ -159,9 +159,7 @@ namespace UnityEngine
 			{
 				if (f.GetValue(c) != null) continue;
 				if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-				else if (f.FieldType.IsClass && f.FieldType != typeof(string) && !typeof(Object).IsAssignableFrom(f.FieldType)
-					&& ((f.FieldType.Attributes & TypeAttributes.Serializable) != 0 || typeof(Events.UnityEvent).IsAssignableFrom(f.FieldType)))
-					f.SetValue(c, Activator.CreateInstance(f.FieldType));
+				else if (typeof(Events.UnityEvent).IsAssignableFrom(f.FieldType)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
 			}
 		}
 
