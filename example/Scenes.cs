@@ -127,7 +127,7 @@ public static class Scenes
 			b.ChargeSpeed = 1;
 			b.hitEffetct = hitEffect;
 		});
-		Add<Collider>(p, c => c.radius = 0.3f);
+		Add<Collider>(p, c => c.radius = 0.6f);
 		Add<ParticleSystem>(Obj("Particle", p));
 		return p;
 	}
