@@ -146,4 +146,19 @@ public class CombatTests
 		Assert.Equal(22, HP(carrier));
 		Assert.Equal(Color.blue * 0.6f, Tint(carrier));
 	}
+
+	[Fact]
+	public void BossBulletAndPlayerBulletClashAndEachTakesTheOthersPower()
+	{
+		Play.Start("GameScene");
+		GameObject mine = (GameObject)Object.Instantiate(Play.Get<PlayerCtr>("Player").Bullet, new Vector3(0, 5, 5), Quaternion.identity);
+		GameObject theirs = (GameObject)Object.Instantiate(Play.Games.BossEnemy.GetComponent<GroundEnemyAI>().Bullet, new Vector3(0, 5, 5), Quaternion.identity);
+		mine.GetComponent<CharacterStatus>().HP = mine.GetComponent<CharacterStatus>().AtkPower = 10;
+		theirs.GetComponent<CharacterStatus>().HP = theirs.GetComponent<CharacterStatus>().AtkPower = 4;
+		EngineHost.Run(2 * EngineHost.FrameTime);
+		Assert.Equal(6, mine.GetComponent<CharacterStatus>().HP);
+		EngineHost.Frame();
+		Assert.True(theirs == null);
+		Assert.NotNull(GameObject.Find("HitEffect(Clone)"));
+	}
 }

@@ -38,6 +38,34 @@ public class GameTests
 		Assert.All(enemies, e => Assert.Contains(e.name, new[] { "GoblinEnemy(Clone)", "SkyEnemy(Clone)" }));
 	}
 
+	// What each new enemy is: its prefab, and its level told by its HP, or by its tint for sky enemies.
+	static SortedSet<string> Spawned(int level, float seconds)
+	{
+		Play.Start("GameScene", played: true);
+		Play.Player.HP = 1000000;
+		AppManager.GameLevel = level;
+		Play.Controller.SendMessage("SetEnemyMakeSpeed", 20);
+		HashSet<GameObject> seen = new HashSet<GameObject>();
+		SortedSet<string> kinds = new SortedSet<string>();
+		for (int i = 0; i < seconds * 60; i++)
+		{
+			EngineHost.Frame();
+			foreach (GameObject e in GameObject.FindGameObjectsWithTag("Enemy").Where(seen.Add))
+				kinds.Add(e.name.Replace("Enemy(Clone)", "") + " " + (e.name.StartsWith("Sky")
+					? e.GetComponentInChildren<SkinnedMeshRenderer>().material.color.r.ToString("F2")
+					: e.GetComponent<CharacterStatus>().HP.ToString()));
+		}
+		return kinds;
+	}
+
+	[Fact]
+	public void EachLevelSpawnsByItsRowAndEachTypesThreeColumnsAreItsThreeLevels()
+	{
+		Assert.Equal(new[] { "Goblin 10", "Sky 1.00" }, Spawned(0, 10));
+		Assert.Equal(new[] { "Cyclop 30", "Cyclop 60", "Cyclop 90", "Goblin 10", "Goblin 20", "Goblin 30",
+			"MiniGolem 100", "MiniGolem 150", "MiniGolem 50", "Sky 0.00", "Sky 0.91", "Sky 1.00" }, Spawned(9, 14));
+	}
+
 	[Fact]
 	public void BossWaveComesAfterTheNormalPhaseAndAnEmptyFieldThenTheLevelGoesUp()
 	{
