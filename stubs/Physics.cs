@@ -14,21 +14,20 @@ namespace UnityEngine
 
 	public enum ForceMode { Force, Impulse }
 
+	/// <summary>A body of mass 1 under gravity, unless kinematic.</summary>
 	public class Rigidbody : Component
 	{
-		public float mass = 1f;
 		public bool isKinematic;
-		public bool useGravity = true;
-		public Vector3 velocity;
+		Vector3 velocity;
 
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
-			if (!isKinematic) velocity += force / mass * (mode == ForceMode.Impulse ? 1f : Time.fixedDeltaTime);
+			if (!isKinematic) velocity += mode == ForceMode.Impulse ? force : force * Time.fixedDeltaTime;
 		}
 		internal void Step(float dt)
 		{
 			if (isKinematic) return;
-			if (useGravity) velocity += new Vector3(0, -9.81f, 0) * dt;
+			velocity += new Vector3(0, -9.81f, 0) * dt;
 			transform.position += velocity * dt;
 		}
 	}
@@ -59,7 +58,7 @@ namespace UnityEngine
 		public float height = 2f;
 		public float baseOffset;
 		public ObstacleAvoidanceType obstacleAvoidanceType = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
-		public Vector3 destination;
+		Vector3 destination;
 		bool moving;
 
 		public bool SetDestination(Vector3 target)

@@ -38,11 +38,10 @@ namespace UnityEngine.UI
 
 	public class Slider : Behaviour
 	{
-		float min, max = 1f, current;
-		public float minValue { get { return min; } set { min = value; this.value = current; } }
+		float max = 1f, current;
 		public float maxValue { get { return max; } set { max = value; this.value = current; } }
-		/// <summary>Kept within minValue and maxValue.</summary>
-		public float value { get { return current; } set { current = Math.Clamp(value, min, Math.Max(min, max)); } }
+		/// <summary>Kept within 0 and maxValue.</summary>
+		public float value { get { return current; } set { current = Math.Clamp(value, 0f, Math.Max(0f, max)); } }
 	}
 
 	public class Toggle : Behaviour
