@@ -161,4 +161,15 @@ public class CombatTests
 		Assert.True(theirs == null);
 		Assert.NotNull(GameObject.Find("HitEffect(Clone)"));
 	}
+
+	[Fact]
+	public void AtGameOverAGroundEnemyTouchingThePlayerIsRemovedWithoutDamage()
+	{
+		Play.Start("GameScene");
+		AppManager.GamePhase = GameScenePhase.GAMEOVER;
+		GameObject goblin = Play.Spawn(Play.Games.GroundEnemy1, new Vector3(0, 0, 0), EnemyLevel.LOW);
+		EngineHost.Run(3);
+		Assert.True(goblin == null);
+		Assert.Equal(200, Play.Player.HP);
+	}
 }
