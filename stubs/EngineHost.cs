@@ -82,24 +82,24 @@ namespace UnityEngine
 		{
 			Time.Advance(FrameTime);
 			realtime += FrameTime;
-			foreach (MonoBehaviour b in Scripts())
+			foreach (MonoBehaviour b in Running<MonoBehaviour>())
 				if (!b.started && Live(b)) { b.started = true; Call(b, "Start"); }
 			fixedTime += Time.deltaTime;
 			while (fixedTime >= Time.fixedDeltaTime)
 			{
 				fixedTime -= Time.fixedDeltaTime;
-				foreach (MonoBehaviour b in Scripts()) if (Live(b)) Call(b, "FixedUpdate");
+				Each("FixedUpdate");
 				foreach (Rigidbody r in Running<Rigidbody>()) r.Step(Time.fixedDeltaTime);
 			}
-			foreach (MonoBehaviour b in Scripts()) if (Live(b) && b.started) Call(b, "Update");
+			Each("Update");
 			foreach (Coroutine c in coroutines.ToList())
 				if (!Live(c.owner)) coroutines.Remove(c);
 				else if (Time.time >= c.resumeAt && !Step(c)) coroutines.Remove(c);
 			foreach (NavMeshAgent a in Running<NavMeshAgent>()) if (a.enabled) a.Step(Time.deltaTime);
 			foreach (Animator a in Running<Animator>()) a.Step();
-			foreach (MonoBehaviour b in Scripts()) if (Live(b) && b.started) Call(b, "LateUpdate");
+			Each("LateUpdate");
 			Contacts();
-			foreach (MonoBehaviour b in Scripts()) if (Live(b) && b.started) Call(b, "OnGUI");
+			Each("OnGUI");
 			foreach (var d in destroyQueue.ToList())
 				if (d.at <= Time.time) { destroyQueue.Remove(d); DestroyNow(d.obj); }
 			Input.EndFrame();
@@ -127,9 +127,10 @@ namespace UnityEngine
 		{
 			return objects.Where(g => g.inScene && g.activeInHierarchy);
 		}
-		static IEnumerable<MonoBehaviour> Scripts()
+		// The frame's message to every live script that has started.
+		static void Each(string message)
 		{
-			return Live().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+			foreach (MonoBehaviour b in Running<MonoBehaviour>()) if (Live(b) && b.started) Call(b, message);
 		}
 		static List<T> Running<T>() where T : Component
 		{
