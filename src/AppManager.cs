@@ -31,8 +31,9 @@ public class AppManager : SingletonMonoBehaviour<AppManager> {
 	public int GameScore;
 	public int BestScore;
 	public bool isSoundOff;
-	// True while no game has been played yet. Read once here, so GamesController and MyGUI see
-	// the same value although the play count goes up in between.
+	// True while no game has been played yet. Taken anew once a scene has loaded, before its Start
+	// methods, so GamesController and MyGUI see the same value although the play count goes up
+	// in between.
 	public bool Tutorialflag;
 	public GameState gamestate;
 	public PlayData data = new PlayData();
@@ -47,6 +48,10 @@ public class AppManager : SingletonMonoBehaviour<AppManager> {
 		DontDestroyOnLoad(gameObject);
 		BestScore = PlayerPrefs.GetInt("BestScore", 0);
 		isSoundOff = PlayerPrefs.GetInt("SoundOff", 0) == 1;
+		Tutorialflag = data.PlayCount == 0;
+	}
+
+	void OnLevelWasLoaded(int level) {
 		Tutorialflag = data.PlayCount == 0;
 	}
 

@@ -50,7 +50,8 @@ namespace UnityEngine
 			return new GameObject(name) { prefab = true };
 		}
 
-		/// <summary>Destroys every object not kept, builds the named scene, then wakes it.</summary>
+		/// <summary>Destroys every object not kept, builds the named scene, wakes it, then tells every
+		/// script that it has loaded.</summary>
 		public static void LoadScene(string name)
 		{
 			if (!scenes.ContainsKey(name))
@@ -69,6 +70,8 @@ namespace UnityEngine
 				awakeQueue = null;
 				foreach (Component c in queued) Awake(c);
 			}
+			int level = scenes.Keys.ToList().IndexOf(name);
+			foreach (MonoBehaviour b in Running<MonoBehaviour>()) if (Live(b)) Call(b, "OnLevelWasLoaded", level, true);
 		}
 		internal static void RequestScene(string name) { pendingScene = name; }
 

@@ -19,6 +19,13 @@ public class GameTests
 		Assert.Equal("1", Play.Get<Text>("LvNumText").text);
 		Assert.Equal("BGM_Normal", Play.Bgm());
 
+		Play.Controller.SendMessage("GameOver");
+		Play.Controller.SendMessage("RetryButton");
+		EngineHost.Run(1);
+		Assert.Equal(GameScenePhase.GAME, AppManager.GamePhase);
+		Assert.Null(GameObject.Find("TutorialUIPanel"));
+		Assert.Equal("BGM_Normal", Play.Bgm());
+
 		Play.Start("GameScene", freshPrefs: false);
 		Assert.Equal(GameScenePhase.GAME, AppManager.GamePhase);
 		Assert.NotNull(GameObject.Find("GameUIPanel"));
