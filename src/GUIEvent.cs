@@ -46,16 +46,16 @@ public class GUIEvent : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
 	
 	public void OnPointerDown(PointerEventData ped)
 	{
-		// Only pointer 0 triggers down/up: the first touch or the left mouse button. Other touches
-		// and buttons are ignored.
-		if(ped.pointerId != 0){return;};
+		// Only the first touch (pointer 0) or the left mouse button (pointer -1) triggers down/up.
+		// Other touches and buttons are ignored.
+		if(ped.pointerId != 0 && ped.pointerId != -1){return;};
 		
 		eventPointerDown.Invoke();
 	}
 	
 	public void OnPointerUp(PointerEventData ped)
 	{
-		if(ped.pointerId != 0){return;};
+		if(ped.pointerId != 0 && ped.pointerId != -1){return;};
 		
 		eventPointerUp.Invoke();
 	}

@@ -71,7 +71,7 @@ public class GamesController : MonoBehaviour {
 		NormalPhaseEnemyMakeList.Add(new int[] {70,0,0,0,0,0,100,0,0,0,0,0});
 		NormalPhaseEnemyMakeList.Add(new int[] {40,70,0,0,0,0,100,0,0,0,0,0});
 		NormalPhaseEnemyMakeList.Add(new int[] {30,60,70,0,0,0,100,0,0,0,0,0});
-		NormalPhaseEnemyMakeList.Add(new int[] {30,50,65,0,0,0,85,15,0,0,0,0});
+		NormalPhaseEnemyMakeList.Add(new int[] {30,50,65,0,0,0,85,100,0,0,0,0});
 		NormalPhaseEnemyMakeList.Add(new int[] {15,30,50,60,0,0,80,100,0,0,0,0});
 		NormalPhaseEnemyMakeList.Add(new int[] { 0,30,50,65,0,0,0,85,0,100,0,0});
 		NormalPhaseEnemyMakeList.Add(new int[] { 0,20,40,55,65,0,0,75,90,100,0,0});

@@ -285,7 +285,7 @@ public class PlayerCtr : MonoBehaviour{
 			}
 			else
 			{
-				ScoreUpTime += status.ScoreUp;
+				ScoreUpTime += info.ScoreUpPoint;
 			}
 
 			gameMain.SendMessage ("SetScoreUpText", status.ScoreUp);
@@ -304,7 +304,7 @@ public class PlayerCtr : MonoBehaviour{
 			}
 			else
 			{
-				AtkPowerUpTime += status.AtkPowerUp;
+				AtkPowerUpTime += info.AtkUpPoint;
 			}
 
 			gameMain.SendMessage ("SetAtkUpText", status.AtkPowerUp);

@@ -186,10 +186,10 @@ public class SkyMapScript : MonoBehaviour {
 				emission = 0;
 				rain.SetActive(true);
 			}
-			// At 6 per second the rain reaches its 200 cap in about 33 s. The counter keeps rising
-			// but the emitter is no longer updated.
-			emission += Time.deltaTime * 6f;
+			// At 6 per second the rain reaches its 200 cap in about 33 s. The counter stops there,
+			// so a fade-out starts from the cap.
 			if(emission < 200f) {
+				emission += Time.deltaTime * 6f;
 				rain.particleEmitter.maxEmission = emission;
 				rain.particleEmitter.minEmission = emission;
 			}
@@ -220,8 +220,8 @@ public class SkyMapScript : MonoBehaviour {
 				snow.SetActive(true);
 				emission = 0;
 			}
-			emission += Time.deltaTime * 6f;
 			if (emission < 100f){
+				emission += Time.deltaTime * 6f;
 				snow.particleEmitter.maxEmission = emission;
 				snow.particleEmitter.minEmission = emission;
 			}

@@ -69,6 +69,7 @@ public class GameTests
 	public void EachLevelSpawnsByItsRowAndEachTypesThreeColumnsAreItsThreeLevels()
 	{
 		Assert.Equal(new[] { "Goblin 10", "Sky 1.00" }, Spawned(0, 10));
+		Assert.Equal(new[] { "Goblin 10", "Goblin 20", "Goblin 30", "Sky 0.91", "Sky 1.00" }, Spawned(3, 10));
 		Assert.Equal(new[] { "Cyclop 30", "Cyclop 60", "Cyclop 90", "Goblin 10", "Goblin 20", "Goblin 30",
 			"MiniGolem 100", "MiniGolem 150", "MiniGolem 50", "Sky 0.00", "Sky 0.91", "Sky 1.00" }, Spawned(9, 14));
 	}

@@ -182,6 +182,11 @@ public class TimerAndSkyTests
 		Assert.True(Rain.activeSelf);
 		Assert.InRange(Rain.GetComponent<ParticleEmitter>().maxEmission, 29, 31);
 		Assert.False(Snow.activeSelf);
+		// Rain longer than its 33 s to the cap of 200 fades out from 200.
+		EngineHost.Run(35);
+		Sky.weather = Weather.Sunny;
+		EngineHost.Frame();
+		Assert.InRange(Rain.GetComponent<ParticleEmitter>().maxEmission, 199, 200.1f);
 
 		Sky.weather = Weather.Snowly;
 		EngineHost.Frame();
@@ -228,7 +233,7 @@ public class PartsTests
 	}
 
 	[Fact]
-	public void GUIEventForwardsDownAndUpForPointerZeroOnlyAndTheRestForAnyPointer()
+	public void GUIEventForwardsDownAndUpForTheFirstTouchAndTheLeftButtonOnlyAndTheRestForAnyPointer()
 	{
 		Scene(() => Made = new GameObject("Button"));
 		GUIEvent e = Made.AddComponent<GUIEvent>();
@@ -250,7 +255,11 @@ public class PartsTests
 		e.OnPointerExit(second);
 		EngineHost.Pointer(Made, true);
 		EngineHost.Pointer(Made, false);
-		Assert.Equal("nbdexDU", got);
+		// The left mouse button comes as pointer -1.
+		UnityEngine.EventSystems.PointerEventData mouse = new UnityEngine.EventSystems.PointerEventData(null) { pointerId = -1 };
+		e.OnPointerDown(mouse);
+		e.OnPointerUp(mouse);
+		Assert.Equal("nbdexDUDU", got);
 	}
 
 	[Fact]

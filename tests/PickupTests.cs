@@ -104,5 +104,16 @@ public class ItemTests
 		Play.Controller.SendMessage("SetScore", 100);
 		Assert.Equal("500", Play.Get<Text>("ScoreText").text);
 		Assert.Equal(500, AppManager.Instance.GameScore);
+
+		// A second score-up or attack-up while one lasts adds only its own seconds.
+		GameObject player = GameObject.Find("Player");
+		player.SendMessage("SetItem", new ItemInfo(ItemType.SCOREUP, 0, 0, 3, 0));
+		player.SendMessage("SetItem", new ItemInfo(ItemType.ATKUP, 0, 0, 0, 3));
+		EngineHost.Run(1);
+		player.SendMessage("SetItem", new ItemInfo(ItemType.SCOREUP, 0, 0, 3, 0));
+		player.SendMessage("SetItem", new ItemInfo(ItemType.ATKUP, 0, 0, 0, 3));
+		EngineHost.Run(5.1f);
+		Assert.Equal(0, Play.Player.ScoreUp);
+		Assert.Equal(0, Play.Player.AtkPowerUp);
 	}
 }
