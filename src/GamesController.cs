@@ -541,6 +541,7 @@ public class GamesController : MonoBehaviour {
 			t.z += 2;
 			makeSkyEnemy(t, 2);
 			t.x = -2.0f;
+			makeSkyEnemy(t, 2);
 
             int Round = AppManager.GameRound;
             if (Round > MaxRoundBossLevel)

@@ -172,7 +172,8 @@ public class GroundEnemyAI : MonoBehaviour{
 
 	/// <summary>
 	/// Moves the enemy onto the nearest mesh point within 500 units (area mask 1) before adding the
-	/// agent. If none is found, no agent is added here, and the agent reference may stay null.
+	/// agent. If none is found, no agent is added here, the agent reference may stay null and the
+	/// rest of the setup is skipped.
 	/// </summary>
 	private void AddNavmeshagent()
     {
@@ -192,6 +193,9 @@ public class GroundEnemyAI : MonoBehaviour{
 		}
 
 		agent = GetComponent<NavMeshAgent>();
+		if (agent == null) {
+			return;
+		}
 
 
 		//敵機の移動初期化（位置+少しばらつけさせる）
@@ -246,8 +250,8 @@ public class GroundEnemyAI : MonoBehaviour{
 	}
 
 	/// <summary>
-	/// flyawaypoint is a world position, used here as a velocity direction. Its z parity picks the
-	/// spin direction. C# % keeps the sign, so a z of -3 gives -1 and takes the else branch.
+	/// flyawaypoint is the offset from where the enemy died to its fling point, used here as the
+	/// velocity. Its z parity picks the spin direction.
 	/// </summary>
 	private void Flyaway(){
 		
@@ -271,7 +275,7 @@ public class GroundEnemyAI : MonoBehaviour{
 		start.y += 3;
 		start += Random.insideUnitSphere*2f;
 
-        flyawaypoint = start;
+        flyawaypoint = start - mytransform.position;
 		if(agent != null)
         {
 			agent.enabled = false;

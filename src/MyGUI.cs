@@ -219,10 +219,11 @@ public class MyGUI : MonoBehaviour {
 		{
 			cs.PowerGage -= 2;
 			
-			// Returns before updating the slider, so the slider can stay at its last non-negative
-			// value.
+			// The drain stops at 0 and returns before updating the slider, so the slider keeps its
+			// last non-negative value.
 			if(cs.PowerGage < 0)
 			{
+				cs.PowerGage = 0;
 				bomflag = true;
 				return;
 			}

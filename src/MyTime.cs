@@ -53,8 +53,8 @@ public class MyTime : MonoBehaviour {
 	//	時間差で動く処理の監視
 	void EventCalcu()
 	{
-		// Removing an item while counting up skips the next entry until the following FixedUpdate,
-		// and a callback that adds events grows the list while the loop is running.
+		// The index steps back after a removal, so the next entry is still checked in this
+		// FixedUpdate. A callback that adds events grows the list while the loop is running.
 		for (int i = 0; InfoList.Count > i; i++)
 		{
 			float elapsedTime = Time.time - InfoList[i].getStartTime();
@@ -63,6 +63,7 @@ public class MyTime : MonoBehaviour {
 				DelegateTimeEvent d = InfoList[i].getDelegate();
 				d();
 				InfoList.RemoveAt(i);
+				i--;
 			}                        
 		}
     }

@@ -211,10 +211,13 @@ public class PlayerCtr : MonoBehaviour{
 	public void Damage(AttackInfo ai)
 	{
 
+		// A dead player takes no more hits until it continues, so the death branch runs once.
+		if (status.died) {
+			return;
+		}
+
 		status.HP -= ai.DamagePoint;
 		
-		// The died flag makes the death branch run once, even if more hits arrive before the
-		// player continues.
 		if (status.HP <= 0 && !status.died) {
 		
 			//状事を死亡状態へ

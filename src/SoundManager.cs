@@ -189,6 +189,7 @@ public class SoundManager : MonoBehaviour {
 		foreach(AudioSource source in SEsources) {
 			if (!source.isPlaying) {
 				source.clip = SE[index];
+				source.volume = volume.SE;
 				source.Play();
 				break;
 			}
@@ -221,6 +222,7 @@ public class SoundManager : MonoBehaviour {
 		foreach(AudioSource source in VoiceSources) {
 			if (!source.isPlaying) {
 				source.clip = Voice[index];
+				source.volume = volume.Voice;
 				source.Play();
 				break;
 			}

@@ -24,7 +24,7 @@ public class ScreenTests
 		Assert.NotNull(GameObject.Find("BomShootButton"));
 		Assert.Null(GameObject.Find("BomChargeButton"));
 		EngineHost.Run(1);
-		Assert.True(Play.Player.PowerGage < 0);
+		Assert.Equal(0, Play.Player.PowerGage);
 		Assert.Equal(0, Play.Get<Slider>("BomSlider").value);
 
 		Bom(1);
