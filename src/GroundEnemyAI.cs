@@ -250,8 +250,8 @@ public class GroundEnemyAI : MonoBehaviour{
 	}
 
 	/// <summary>
-	/// flyawaypoint is the offset from where the enemy died to its fling point, used here as the
-	/// velocity. Its z parity picks the spin direction.
+	/// flyawaypoint is a world position, used here as a velocity direction. Its z parity picks the
+	/// spin direction. C# % keeps the sign, so a z of -3 gives -1 and takes the else branch.
 	/// </summary>
 	private void Flyaway(){
 		
@@ -275,7 +275,7 @@ public class GroundEnemyAI : MonoBehaviour{
 		start.y += 3;
 		start += Random.insideUnitSphere*2f;
 
-        flyawaypoint = start - mytransform.position;
+        flyawaypoint = start;
 		if(agent != null)
         {
 			agent.enabled = false;
